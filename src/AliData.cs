@@ -69,9 +69,9 @@ namespace ImgDownMethod
 
         public static bool DelData(string Tablestr,string OnlyIDstr,string onlyValue)
         {
+            OleDbConnection myConn = new OleDbConnection(AccessStr);
             try
             {
-                OleDbConnection myConn = new OleDbConnection(AccessStr);
                 myConn.Open();
                 OleDbCommand cmd = new OleDbCommand(string.Format("delete from {0} where {1}={2}", Tablestr,OnlyIDstr, onlyValue), myConn);
                 DataSet ds = new DataSet();
@@ -84,6 +84,7 @@ namespace ImgDownMethod
             }
             catch 
             {
+                myConn.Close();
                 return false;
             }
           
@@ -141,10 +142,16 @@ namespace ImgDownMethod
             OleDbConnection myConn = new OleDbConnection(AccessStr);
             myConn.Open();
             OleDbCommand cmd = new OleDbCommand(SQLstr, myConn);
-            DataSet ds = new DataSet();
-            int rowid = cmd.ExecuteNonQuery();
-            myConn.Close();
-            cmd.Dispose();
+            try
+            {
+                DataSet ds = new DataSet();
+                int rowid = cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                myConn.Close();
+                cmd.Dispose();
+            }
         }
         public static DataTable GetClassListDatatable(string catid_dcatid)
         {

@@ -79,10 +79,10 @@ namespace ImgDownMethod
             {
                 cutretun.IsCutstate = false; return cutretun;
             }
+            Bitmap copyImg = null;
             try
             {
                 if (!System.IO.Directory.Exists(savapath)) System.IO.Directory.CreateDirectory(savapath);
-                Bitmap copyImg;
                 if (AutoCut)
                     copyImg = GetThumbnail(imgpaht, 0, 620);
                 else
@@ -100,8 +100,9 @@ namespace ImgDownMethod
                         #region
                         for (int i = 0; i < ysy; i++)
                         {
-                            Bitmap bitmap = Cut(copyImg, 0, i * my_height, copyImg.Width, my_height);
+                            Bitmap bitmap = Cut(copyImg, 0, i * my_height, copyImg.Width, i == ysy - 1 ? copyImg.Height - i * my_height : my_height);
                             bitmap.Save(savapath + "\\" + (ii + i) + "(cut).jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                            bitmap.Dispose();
                             cutretun.I = ii + i;
                             cutretun.SavaImgPath[i] = savapath + "\\" + (ii + i) + "(cut).jpg";
 
@@ -119,6 +120,7 @@ namespace ImgDownMethod
                         {
                             Bitmap bitmap = Cut(copyImg, 0, i * CutHeight, copyImg.Width, CutHeight);
                             bitmap.Save(savapath + "\\" + (ii + i) + "(cut).jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                            bitmap.Dispose();
                             cutretun.I = ii + i;
                             cutretun.SavaImgPath[i] = savapath + "\\" + (ii + i) + "(cut).jpg";
 
@@ -141,6 +143,7 @@ namespace ImgDownMethod
             }
             catch
             {
+                if (copyImg != null) copyImg.Dispose();
                 cutretun.IsCutstate = false;
                 return cutretun;
             }

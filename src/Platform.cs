@@ -77,9 +77,8 @@ namespace ImgDownMethod
             foreach (Match item in new Regex(regex3).Matches(detailshtml))
             {
                 // Protocol-relative URLs ("//img...") get "http:" in front. Escaped slashes from
-                // the JSON-like description are removed. A captured URL shorter than 6 characters
-                // makes Substring throw and aborts the whole call.
-                if (item.Groups["imgUrl"].Value.ToLower().Substring(0, 5) != "http:" && item.Groups["imgUrl"].Value.ToLower().Substring(0, 6) != "https:")
+                // the JSON-like description are removed.
+                if (!item.Groups["imgUrl"].Value.ToLower().StartsWith("http:") && !item.Groups["imgUrl"].Value.ToLower().StartsWith("https:"))
                     detailsimgurl = detailsimgurl + ",http:" + item.Groups["imgUrl"].Value.Replace("\\","");
                 else
                     detailsimgurl = detailsimgurl + "," + item.Groups["imgUrl"].Value.Replace("\\", "");
@@ -131,7 +130,7 @@ namespace ImgDownMethod
             {
                 // The thumbnail size suffixes are removed to get the full-size image; relative
                 // URLs get the "http:" scheme.
-                if (item.Groups["imgUrl"].Value.Substring(0, 5) != "http:" && item.Groups["imgUrl"].Value.Substring(0, 6) != "https:")
+                if (!item.Groups["imgUrl"].Value.StartsWith("http:") && !item.Groups["imgUrl"].Value.StartsWith("https:"))
                     mainimgurl = mainimgurl + ",http:" + item.Groups["imgUrl"].Value.Replace("_60x60q90.jpg","").Replace("_50x50.jpg", "");
                 else
                     mainimgurl = mainimgurl + "," + item.Groups["imgUrl"].Value.Replace("_60x60q90.jpg", "").Replace("_50x50.jpg", "");
@@ -150,7 +149,7 @@ namespace ImgDownMethod
 
             string skuimgurl = "0";//sku图形数据
             string skunamestr = "0";//sku名称
-            MatchCollection mcc = new Regex(@"background:url\((?<sku>.*?)\)[\S\s]*?<span>(?<skuname>.*)</span>").Matches(htmlstr);
+            MatchCollection mcc = new Regex(@"background:url\((?<sku>.*?)\)[\S\s]*?<span>(?<skuname>.*?)</span>").Matches(htmlstr);
             foreach (Match item in mcc)
             {
                 skuimgurl = skuimgurl + ",http:" + item.Groups["sku"].Value.Replace("_30x30.jpg", "");
@@ -247,9 +246,8 @@ namespace ImgDownMethod
             string regex1 = @"src(\"":\""|=\"")(?<imgUrl>(.*?))\""";
             foreach (Match item in new Regex(regex1).Matches(mainhtml))
             {
-                // Only absolute http(s) URLs are kept. An empty capture would make Substring(0, 4)
-                // throw, which is not caught here.
-                if (item.Groups["imgUrl"].Value.Substring(0, 4) == "http")
+                // Only absolute http(s) URLs are kept.
+                if (item.Groups["imgUrl"].Value.StartsWith("http"))
                     mainimgurl = mainimgurl + "[douhao]" + item.Groups["imgUrl"].Value.Replace("$_14.JPG", "$_10.JPG").Replace("s-l64", "s-l900");
             }
             #region
@@ -262,7 +260,7 @@ namespace ImgDownMethod
                 string regex4 = @"<img(.*?)src=""(?<imgUrl>(.*?))""";
                 foreach (Match item in new Regex(regex4).Matches(mainhtml))
                 {
-                    if (item.Groups["imgUrl"].Value.Substring(0, 4) == "http")
+                    if (item.Groups["imgUrl"].Value.StartsWith("http"))
                         mainimgurl = mainimgurl + "[douhao]" + item.Groups["imgUrl"].Value.Replace("$_14.JPG", "$_10.JPG").Replace("s-l64", "s-l900").Replace("60_14.JPG","60_10.JPG");
                 }
             }
@@ -273,7 +271,7 @@ namespace ImgDownMethod
                 string regex4 = @"<img(.*?)id=""icImg""(.*?)src=""(?<imgUrl>(.*?))""";
                 foreach (Match item in new Regex(regex4).Matches(mainhtml))
                 {
-                    if (item.Groups["imgUrl"].Value.Substring(0, 4) == "http" &&!mainimgurl.Contains(item.Groups["imgUrl"].Value))
+                    if (item.Groups["imgUrl"].Value.StartsWith("http") &&!mainimgurl.Contains(item.Groups["imgUrl"].Value))
                         mainimgurl = mainimgurl + "[douhao]" + item.Groups["imgUrl"].Value.Replace("$_14.JPG", "$_10.JPG").Replace("s-l64", "s-l900").Replace("60_14.JPG", "60_10.JPG");
                 }       
             }
@@ -316,9 +314,7 @@ namespace ImgDownMethod
             foreach (Match item in ddskunamecol)//遍历type类型名称
             {
                 skunamestr = skunamestr + "," + FilterFileNamed(item.Groups["skuname"].Value);//图片名称部分
-                // The option text is used as a regex pattern unescaped, so names containing regex
-                // metacharacters can match the wrong place or throw outside the try block.
-                string ddid = new Regex(item.Groups["skuname"].Value + @".*?valueId"":(?<id>(.*?)),").Match(htmlstr).Groups["id"].Value;//type对应的ID
+                string ddid = new Regex(Regex.Escape(item.Groups["skuname"].Value) + @".*?valueId"":(?<id>(.*?)),").Match(htmlstr).Groups["id"].Value;//type对应的ID
                 try
                 {
                     // The variant's valueId is looked up in the page script to get an index into
@@ -331,7 +327,7 @@ namespace ImgDownMethod
                     // Fallback pairs the Nth option name with the Nth main image. When there are
                     // more options than images no URL is appended, so SkuImgList can end up
                     // shorter than SkuNameList.
-                    if (pl.MainImgList.Length > jishuqi)
+                    if (pl.MainImgList != null && pl.MainImgList.Length > jishuqi)
                     {
                         skuimgurl = skuimgurl + "," + pl.MainImgList[jishuqi];//图片URL   
                     }
@@ -432,7 +428,7 @@ namespace ImgDownMethod
             string regex3 = @"<img(.*?)data-lazyload=\\""(?<imgUrl>(.*?))\\""";
             foreach (Match item in new Regex(regex3).Matches(detailshtml))
             {
-                if (item.Groups["imgUrl"].Value.Substring(0, 5) != "http:")
+                if (!item.Groups["imgUrl"].Value.StartsWith("http:"))
                     detailsimgurl = detailsimgurl + ",http:" + item.Groups["imgUrl"].Value;
                 else
                     detailsimgurl = detailsimgurl + "," + item.Groups["imgUrl"].Value;
@@ -587,7 +583,7 @@ namespace ImgDownMethod
             string mainimgurl = "0";//主图数据
             // The picture list is a script array; every quoted string inside it is taken as an
             // image URL.
-            string maihtmlp = @", picList:\[\[[\S\s]*\],";
+            string maihtmlp = @", picList:\[\[[\S\s]*?\],";
             string mainhtml = new Regex(maihtmlp).Match(htmlstr).ToString();
             string regex1 = @"""(?<imgUrl>.*?)""";
             foreach (Match item in new Regex(regex1).Matches(mainhtml))
@@ -840,9 +836,8 @@ namespace ImgDownMethod
                     sstrs = ",http://" + item.Groups["url"].Value.Replace("//", "");
                 else
                     sstrs = "," + item.Groups["url"].Value;
-                // Dedupe is a substring test on ",url", so a URL whose id is a prefix of an
-                // already-listed id is skipped.
-                if (!allprolist.Contains(sstrs))
+                // Dedupe looks for the whole entry: ",url," in the list with a comma added at its end.
+                if (!(allprolist + ",").Contains(sstrs + ","))
                 {
                     allprolist = allprolist + sstrs;
                     shuliang++;

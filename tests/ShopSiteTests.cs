@@ -33,10 +33,10 @@ namespace ImgDownMethod.Tests
         [Theory]
         [InlineData("http://detail.1688.com/offer/1.html", "1688.com", "1688 Sample Offer",
             "http://img.1688.com/a.310x310.jpg http://img.1688.com/b.640x640.jpg",
-            "http://img.1688.com/d1.jpg https://img.1688.com/d2.jpg",
+            "http://img.1688.com/d1.jpg https://img.1688.com/d2.jpg http:",
             "RedDark Blue", "http://img.1688.com/red.jpg http://img.1688.com/blue.jpg")]
         [InlineData("http://item.taobao.com/item.htm?id=1", "taobao.com", "Taobao Sample Item",
-            "http://img.taobao.com/m1.jpg http://img.taobao.com/m2.jpg",
+            "http://img.taobao.com/m1.jpg http://img.taobao.com/m2.jpg http:",
             "http://img.taobao.com/d1.jpg http://img.taobao.com/d2.jpg",
             "Red Blue", "http://img.taobao.com/s1.jpg http://img.taobao.com/s2.jpg")]
         [InlineData("http://detail.tmall.com/item.htm?id=2", "tmall.com", "Tmall Sample Item",
@@ -46,14 +46,16 @@ namespace ImgDownMethod.Tests
         [InlineData("http://www.ebay.com/itm/Sample-Item/123456789?hash=1", "ebay.com", "eBay Sample Item | eBay",
             "http://i.ebayimg.com/images/g/a,b/s-l900.jpg http://i.ebayimg.com/images/g/c/$_10.JPG http://i.ebayimg.com/images/g/d/s-l900.jpg",
             "http://i.ebayimg.com/d1.jpg http://i.ebayimg.com/d2.jpg",
-            "Red Blue", "http://i.ebayimg.com/images/g/d/s-l900.jpg http://i.ebayimg.com/images/g/c/$_10.JPG")]
+            "Red(Dark) Blue", "http://i.ebayimg.com/images/g/d/s-l900.jpg http://i.ebayimg.com/images/g/c/$_10.JPG")]
+        [InlineData("http://www.ebay.com/itm/No-Picture/123456789?hash=1", "ebay.com", "eBay Item Without Pictures | eBay",
+            null, "http://i.ebayimg.com/d1.jpg http://i.ebayimg.com/d2.jpg", null, null)]
         [InlineData("http://www.amazon.com/dp/B0001", "amazon.com", "Amazon Sample Item",
             null,
             "http://images.amazon.com/I/a._SX1300_.jpg http://images.amazon.com/I/b._SY1400_.jpg",
             "Red Blue", "http://images.amazon.com/I/red.jpg http://images.amazon.com/I/blue.jpg")]
         [InlineData("http://item.jd.com/100.html", "jd.com", "JD Sample Item",
             "http://img10.360buyimg.com/da/a.jpg http://img10.360buyimg.com/da/b.jpg",
-            "http://img30.360buyimg.com/d1.jpg http://img30.360buyimg.com/d2.jpg",
+            "http://img30.360buyimg.com/d1.jpg http://img30.360buyimg.com/d2.jpg http:",
             "Red Blue", "http://img10.360buyimg.com/da/red.jpg http://img10.360buyimg.com/da/blue.jpg")]
         [InlineData("http://product.dangdang.com/100.html", "dangdang.com", "Dangdang Sample Item",
             "http://img3.ddimg.cn/1_u_1.jpg http://img3.ddimg.cn/2_u_1.jpg",
