@@ -88,7 +88,7 @@ namespace ImgDownMethod
                 else
                     copyImg = GetThumbnails(imgpaht, ThumbnailWidth, 10);
 
-                if ((double)copyImg.Height / (double)copyImg.Width >= 1.5)
+                if ((double)copyImg.Height / copyImg.Width >= 1.5)
                 {
                     if (AutoCut)
                     {
@@ -169,7 +169,7 @@ namespace ImgDownMethod
             }
             if (destHeight == 0)
             {
-                double temp = (double)myimg.Width / (double)destWidth;
+                double temp = (double)myimg.Width / destWidth;
                 if (myimg.Height > temp)
                 {
                     destHeight = (int)(myimg.Height / temp);
@@ -177,12 +177,10 @@ namespace ImgDownMethod
                 else { destHeight = 1; }
             }
 
-            System.Drawing.Image srcImage = myimg;
-            System.Drawing.Imaging.ImageFormat thisFormat = srcImage.RawFormat;
             int sW = 0, sH = 0;
             // 按比例缩放
-            int sWidth = srcImage.Width;//未缩尺时图片宽度
-            int sHeight = srcImage.Height;//未缩尺时图片高度
+            int sWidth = myimg.Width;//未缩尺时图片宽度
+            int sHeight = myimg.Height;//未缩尺时图片高度
             if (sHeight > destHeight || sWidth > destWidth)
             {
                 if ((sWidth * destHeight) > (sHeight * destWidth))//根据长宽像素比例做出相应的缩尺，以确定宽度为基准.如果以高度为基准的话，绝大部分可能会出现宽度超出预定宽度的情况
@@ -205,10 +203,9 @@ namespace ImgDownMethod
             g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            g.DrawImage(srcImage, new Rectangle((destWidth - sW) / 2, (destHeight - sH) / 2, sW, sH), 0, 0, srcImage.Width, srcImage.Height, GraphicsUnit.Pixel);
+            g.DrawImage(myimg, new Rectangle((destWidth - sW) / 2, (destHeight - sH) / 2, sW, sH), 0, 0, myimg.Width, myimg.Height, GraphicsUnit.Pixel);
             g.Dispose();
 
-            srcImage.Dispose();
             myimg.Dispose();
             return outBmp;
         }
@@ -219,7 +216,7 @@ namespace ImgDownMethod
         public static Bitmap GetThumbnails(string thumbnailImagePath, int width, int imageQualityValue)
         {
             System.Drawing.Image thumbnailImage = System.Drawing.Image.FromFile(thumbnailImagePath);
-            int height = (int)(thumbnailImage.Height * ((double)width / (double)thumbnailImage.Width));
+            int height = (int)(thumbnailImage.Height * ((double)width / thumbnailImage.Width));
             int newWidth = width;
             int newHeight = height;
             if (thumbnailImage.Width > thumbnailImage.Height) //横向图片，按宽度缩放
@@ -251,7 +248,7 @@ namespace ImgDownMethod
         public static bool SaveImageForSpecifiedQuality(System.Drawing.Image sourceImage, string savePath, int imageQualityValue)
         {
             System.Drawing.Imaging.EncoderParameters encoderPara = new System.Drawing.Imaging.EncoderParameters();
-            System.Drawing.Imaging.EncoderParameter encoderParam = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)imageQualityValue);
+            System.Drawing.Imaging.EncoderParameter encoderParam = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, imageQualityValue);
             encoderPara.Param[0] = encoderParam;
             try
             {
