@@ -74,7 +74,6 @@ namespace ImgDownMethod
             {
                 myConn.Open();
                 OleDbCommand cmd = new OleDbCommand(string.Format("delete from {0} where {1}={2}", Tablestr,OnlyIDstr, onlyValue), myConn);
-                DataSet ds = new DataSet();
                 int rowid = cmd.ExecuteNonQuery();
                 myConn.Close();
                 cmd.Dispose();
@@ -144,8 +143,7 @@ namespace ImgDownMethod
             OleDbCommand cmd = new OleDbCommand(SQLstr, myConn);
             try
             {
-                DataSet ds = new DataSet();
-                int rowid = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
             finally
             {
